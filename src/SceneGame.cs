@@ -342,6 +342,7 @@ namespace RalveVio
 				spriteBatch.Draw(textureHand, new Rectangle(-64, 0, 512, 512), Color.White);
 				spriteBatch.Draw(textureWhite, new Rectangle(-64, 512, 512, 512), new Color(251, 221, 221));
 			}
+			score.Draw();
 		}
 		
 		public void OnStart(int level)

@@ -30,8 +30,7 @@ namespace RalveVio
 		{
 			ContentManager content = Manager.GetContent();
 
-			// Frame 02 appears twice so a ping-pong loop is possible, though Draw cycles only over
-			// the first three.
+			// Frame 02 appears twice so Draw's four-frame cycle plays a ping-pong loop.
 			textureChar = new Texture2D[4];
 			textureChar[0] = content.Load<Texture2D>("image/char_front_01");
 			textureChar[1] = content.Load<Texture2D>("image/char_front_02");
@@ -82,7 +81,7 @@ namespace RalveVio
 		public override void Draw()
 		{
 			SpriteBatch spriteBatch = Manager.GetSpriteBatch();
-			int idxChar = (time / 20) % 3;
+			int idxChar = (time / 20) % 4;
 			spriteBatch.Draw(textureChar[idxChar], new Rectangle(-128, 0, 512, 512), Color.White);
 			// A 220-frame blink cycle: eyes open for 196 frames, half-closed at 196-197 and
 			// 218-219, closed from 198 to 217.
