@@ -42,15 +42,15 @@ namespace RalveVio
 				{
 					touchPosition.X = (int)tc[0].Position.X;
 					touchPosition.Y = (int)tc[0].Position.Y;
+					// Converts from back buffer pixels to the 360x640 virtual screen, once for
+					// each new position.
+					touchPosition.X = (int)( ( touchPosition.X - Manager.ScreenOffsetX ) / Manager.ScreenScale );
+					touchPosition.Y = (int)( ( touchPosition.Y - Manager.ScreenOffsetY ) / Manager.ScreenScale );
 					touchState = true;
 				} else {
 					touchState = false;
 				}
 			}
-			// Converts from back buffer pixels to the 360x640 virtual screen; this runs every
-			// frame, so a held position is converted again even without new touches.
-			touchPosition.X = (int)( ( touchPosition.X - Manager.ScreenOffsetX ) / Manager.ScreenScale );
-			touchPosition.Y = (int)( ( touchPosition.Y - Manager.ScreenOffsetY ) / Manager.ScreenScale );
 
 			// InputKeyboard
 			keyboardStateOld = keyboardState;

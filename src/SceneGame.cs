@@ -133,6 +133,8 @@ namespace RalveVio
 			MediaPlayer.Stop();
 			seiWind.Stop();
 			seiWind2.Stop();
+			seiWind.Dispose();
+			seiWind2.Dispose();
             score.UnInitialize();
 		}
 

@@ -48,6 +48,7 @@ namespace RalveVio
 		public override void UnInitialize()
 		{
 			seiWind.Stop();
+			seiWind.Dispose();
 		}
 
 		public override void Update(GameTime gameTime)

@@ -69,6 +69,7 @@ namespace RalveVio
 			buttonDiary.UnInitialize();
 			MediaPlayer.Stop();
 			seiWind.Stop();
+			seiWind.Dispose();
 		}
 
 		public override void Update(GameTime gameTime)

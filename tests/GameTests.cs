@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using RalveVio;
@@ -34,6 +35,8 @@ namespace Harukaze.Tests
 				phone.Tap( 144, 512 );
 				Assert.False( Manager.IsFade() );
 				phone.Tap( 144, 544 );
+				// The finger is up again: the last touch stays where it was.
+				Assert.Equal( new Point( 144, 544 ), Input.GetTouchPosition() );
 				Assert.Equal( typeof( SceneGame ), phone.SceneAfterFade() );
 			} );
 		}
