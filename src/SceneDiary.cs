@@ -17,7 +17,7 @@ namespace RalveVio
 	{
 		private Texture2D [] texturePants;
 		private Texture2D textureWhite;
-		private Texture2D textureTitle;
+		private Texture2D textureUI;
 		private Button buttonBack;
 		private SoundEffect seStart;
 		private int time;
@@ -45,7 +45,7 @@ namespace RalveVio
 			}
 
 			textureWhite = cm.Load<Texture2D>( "image/white" );
-			textureTitle = cm.Load<Texture2D>( "image/ui" );
+			textureUI = cm.Load<Texture2D>( "image/ui" );
 
 			buttonBack = new Button();
 			// The 9x9 icon scaled by 8 gives a 72x72 touch area centred at (36, 60).
@@ -87,7 +87,7 @@ namespace RalveVio
 			var sb = Manager.GetSpriteBatch();
 
 			sb.Draw( textureWhite, new Rectangle( 0, 0, Manager.ScreenWidth, Manager.ScreenHeight ), new Color( 251, 221, 221 ) );
-			sb.Draw( textureTitle, new Vector2( 64, 24 ), new Rectangle( 2, 8, 30, 8 ), Color.White, 0, Vector2.Zero, 8.0f, SpriteEffects.None, 0.0f );
+			sb.Draw( textureUI, new Vector2( 64, 24 ), new Rectangle( 2, 8, 30, 8 ), Color.White, 0, Vector2.Zero, 8.0f, SpriteEffects.None, 0.0f );
 
 			buttonBack.Draw();
 

@@ -310,11 +310,11 @@ namespace RalveVio
 			spriteBatch.Draw(texturePants, new Rectangle(64, 352, 128, 128), Color.White);
 			// Each 10 units of wind shifts the frame by one, capped at 4; with the 0..2 cycle
 			// minus 2 the index spans 0..6, matching the seven frames.
-			int rand = (int)(wind / 10.0f);
-			if (rand > 4) {
-				rand = 4;
+			int windStep = (int)(wind / 10.0f);
+			if (windStep > 4) {
+				windStep = 4;
 			}
-			int idxChar = time / 7 % 3 - 2 + rand;
+			int idxChar = time / 7 % 3 - 2 + windStep;
 			if (idxChar < 0) {
 				idxChar = 0;
 			}

@@ -86,17 +86,18 @@ namespace RalveVio
 			spriteBatch.Draw(textureChar[idxChar], new Rectangle(-128, 0, 512, 512), Color.White);
 			// A 220-frame blink cycle: eyes open for 196 frames, half-closed at 196-197 and
 			// 218-219, closed from 198 to 217.
-			int rand = time % 220;
-			if (rand > 217) {
-				idxChar = 1;
-			} else if (rand > 197) {
-				idxChar = 2;
-			} else if (rand > 195) {
-				idxChar = 1;
+			int blinkTime = time % 220;
+			int idxEye;
+			if (blinkTime > 217) {
+				idxEye = 1;
+			} else if (blinkTime > 197) {
+				idxEye = 2;
+			} else if (blinkTime > 195) {
+				idxEye = 1;
 			} else {
-				idxChar = 0;
+				idxEye = 0;
 			}
-			spriteBatch.Draw(textureEye[idxChar], new Rectangle(16, 128, 192, 64), Color.White);
+			spriteBatch.Draw(textureEye[idxEye], new Rectangle(16, 128, 192, 64), Color.White);
 			spriteBatch.Draw(textureTitle, new Rectangle(0, 256, 512, 512), Color.White);
 			buttonStart.Draw();
 			buttonDiary.Draw();
