@@ -63,8 +63,8 @@ namespace RalveVio
 				var pos = Input.GetTouchPosition();
 				// Half extents in screen units; a tap exactly on an edge does not count because
 				// the tests are strict.
-				var w = (float)( sourceRectangle.Width ) * 0.5f * scale;
-				var h = (float)( sourceRectangle.Height ) * 0.5f * scale;
+				var w = sourceRectangle.Width * 0.5f * scale;
+				var h = sourceRectangle.Height * 0.5f * scale;
 				if( position.X - w < pos.X && pos.X < position.X + w )
 				{
 					if( position.Y - h < pos.Y && pos.Y < position.Y + h )
@@ -90,8 +90,8 @@ namespace RalveVio
 		{
 			var sb = Manager.GetSpriteBatch();
 			var offset = new Vector2();
-			offset.X = (float)( sourceRectangle.Right - sourceRectangle.Left ) * 0.5f;
-			offset.Y = (float)( sourceRectangle.Bottom - sourceRectangle.Top ) * 0.5f;
+			offset.X = ( sourceRectangle.Right - sourceRectangle.Left ) * 0.5f;
+			offset.Y = ( sourceRectangle.Bottom - sourceRectangle.Top ) * 0.5f;
 
 			// A disabled button is forced to 20% opacity each draw, overriding the pulse.
 			if( !enable )

@@ -47,17 +47,17 @@ namespace RalveVio
 
 			// Height is divided by the virtual width and width by the virtual height because the
 			// preferred buffer is reported landscape while the game is portrait.
-			float h = ( (float)graphics.PreferredBackBufferHeight ) / (float)( ScreenWidth );
-			float w = ( (float)graphics.PreferredBackBufferWidth ) / (float)( ScreenHeight );
+			float h = (float)graphics.PreferredBackBufferHeight / ScreenWidth;
+			float w = (float)graphics.PreferredBackBufferWidth / ScreenHeight;
 			// The smaller scale keeps the whole 360x640 area visible; e.g. a 1080x1920 buffer
 			// gives scale 3 and zero offsets.
 			ScreenScale = Math.Min( h, w );
-			ScreenOffsetX = ( (float)graphics.PreferredBackBufferHeight - (float)( ScreenWidth ) * ScreenScale ) * 0.5f;
-			ScreenOffsetY = ( (float)graphics.PreferredBackBufferWidth - (float)( ScreenHeight ) * ScreenScale ) * 0.5f;
+			ScreenOffsetX = ( graphics.PreferredBackBufferHeight - ScreenWidth * ScreenScale ) * 0.5f;
+			ScreenOffsetY = ( graphics.PreferredBackBufferWidth - ScreenHeight * ScreenScale ) * 0.5f;
 			viewport.X = (int)ScreenOffsetX;
 			viewport.Y = (int)ScreenOffsetY;
-			viewport.Width = (int)( (float)( ScreenWidth ) * ScreenScale );
-			viewport.Height = (int)( (float)( ScreenHeight ) * ScreenScale );
+			viewport.Width = (int)( ScreenWidth * ScreenScale );
+			viewport.Height = (int)( ScreenHeight * ScreenScale );
 
 			Content.RootDirectory = "Content";
 			content = Content;

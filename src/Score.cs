@@ -49,7 +49,7 @@ namespace RalveVio
 				Rectangle sourceRectangle = new Rectangle(texture.Width * num / 10, 0, texture.Width / 10, texture.Height);
 				Vector2 position;
 				// Each step is half a cell wide, matching the 0.5 draw scale.
-				position.X = this.position.X - (float)texture.Width * i * 0.5f / 10.0f;
+				position.X = this.position.X - texture.Width * i * 0.5f / 10.0f;
 				position.Y = this.position.Y;
 				
 				spriteBatch.Draw(texture, position, sourceRectangle, Color.White, 0.0f, Vector2.Zero, 0.5f, SpriteEffects.None, 0.0f);
