@@ -69,7 +69,7 @@ namespace RalveVio
 		{
 			SpriteBatch spriteBatch = Manager.GetSpriteBatch();
 			// The tint matches the panel drawn behind the hand in SceneGame.
-			spriteBatch.Draw(textureWhite, new Rectangle(0, 0, 360, 640), new Color(251, 221, 221));
+			spriteBatch.Draw(textureWhite, new Rectangle(0, 0, Manager.ScreenWidth, Manager.ScreenHeight), new Color(251, 221, 221));
 			// The origin (16,16) centres a 32x32 image at screen centre, scaled 4 times.
 			spriteBatch.Draw(texturePants, new Vector2(180, 320), null, Color.White, 0.0f, new Vector2(16, 16), 4.0f, SpriteEffects.None, 0.0f);
 		}
