@@ -46,11 +46,11 @@ namespace RalveVio
 		{
 			using( var file = IsolatedStorageFile.GetUserStoreForApplication().CreateFile( fileName ) )
 			{
-				using( var sr = new System.IO.StreamWriter( file ) )
+				using( var sw = new System.IO.StreamWriter( file ) )
 				{
 					foreach( string key in table.Keys )
 					{
-						sr.WriteLine( "{0}={1}", key, table[key] );
+						sw.WriteLine( "{0}={1}", key, table[key] );
 					}
 				}
 			}
